@@ -80,6 +80,7 @@ public class GameMain:MonoBehaviour {
 	}
 
 	private void Update(){
+		MoveCube();
 	}
 
 	private void ColorSetting(){

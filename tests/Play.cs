@@ -1,0 +1,89 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// The scene as the example builds it, and the sliding rule the boards keep.
+/// </summary>
+public static class Play
+{
+	public static Example Start(){
+		PlayerPrefs.FilePath = Path.GetTempFileName();
+		Example example = Example.Build();
+		example.Command(string.Empty);
+		return example;
+	}
+
+	public static int[,] Read(dfControl _Board){
+		string[][] rows = Example.Board(_Board);
+		int[,] board = new int[4,4];
+		for(int y = 0; y < 4; y++){
+			for(int x = 0; x < 4; x++){
+				board[y,x] = rows[y][x] == null ? 0 : int.Parse(rows[y][x]);
+			}
+		}
+		return board;
+	}
+
+	/// <summary>
+	/// Each line slides toward the move's side and equal neighbours merge, a merged tile not again.
+	/// </summary>
+	public static int[,] Slide(int[,] _Board, string _Move, out int _Merged){
+		int[,] board = (int[,])_Board.Clone();
+		_Merged = 0;
+		for(int i = 0; i < 4; i++){
+			Func<int,int[]> cell = k => _Move == "left" ? new[]{ i, k } : _Move == "right" ? new[]{ i, 3 - k } : _Move == "up" ? new[]{ k, i } : new[]{ 3 - k, i };
+			List<int> values = Enumerable.Range(0, 4).Select(k => _Board[cell(k)[0], cell(k)[1]]).Where(v => v > 0).ToList();
+			List<int> line = new List<int>();
+			for(int j = 0; j < values.Count; j++){
+				if(j + 1 < values.Count && values[j] == values[j + 1]){
+					line.Add(values[j] * 2);
+					_Merged += values[j] * 2;
+					j++;
+				}else{
+					line.Add(values[j]);
+				}
+			}
+			for(int k = 0; k < 4; k++){
+				board[cell(k)[0], cell(k)[1]] = k < line.Count ? line[k] : 0;
+			}
+		}
+		return board;
+	}
+
+	/// <summary>
+	/// Gives the command for the move on the board and checks that the board then shows the slide,
+	/// with one new 2 where something moved. Returns the sum of the merged tiles.
+	/// </summary>
+	public static int Move(Example _Example, dfControl _Board, string _Move, string _Command){
+		int[,] board = Read(_Board);
+		int merged;
+		int[,] expected = Slide(board, _Move, out merged);
+		_Example.Command(_Command);
+		int[,] after = Read(_Board);
+		int[] changed = Enumerable.Range(0, 16).Where(c => after[c / 4, c % 4] != expected[c / 4, c % 4]).ToArray();
+		if(Same(expected, board)){
+			Xunit.Assert.Empty(changed);
+		}else{
+			Xunit.Assert.Single(changed);
+			Xunit.Assert.Equal(0, expected[changed[0] / 4, changed[0] % 4]);
+			Xunit.Assert.Equal(2, after[changed[0] / 4, changed[0] % 4]);
+		}
+		return merged;
+	}
+
+	public static bool Same(int[,] _A, int[,] _B){
+		return _A.Cast<int>().SequenceEqual(_B.Cast<int>());
+	}
+
+	public static readonly string[] Moves = { "left", "right", "up", "down" };
+
+	public static bool CanMove(int[,] _Board){
+		int merged;
+		return Moves.Any(m => !Same(Slide(_Board, m, out merged), _Board));
+	}
+}
