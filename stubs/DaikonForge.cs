@@ -111,7 +111,7 @@ public class dfButton : dfControl
 
 public class dfSlicedSprite : dfControl
 {
-	public Color32 Color { get; set; }
+	public Color32 Color { get; set; } = new Color32(255, 255, 255, 255);
 }
 
 public class dfProgressBar : dfControl

@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Diagnostics;
 using System.Linq;
+using System.Text;
+using System.Threading;
 using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -11,8 +14,16 @@ using UnityEngine;
 /// </summary>
 public static class Play
 {
+	/// <summary>
+	/// What the game printed since the scene was built.
+	/// </summary>
+	public static StringWriter Log;
+
 	public static Example Start(){
+		Environment.SetEnvironmentVariable("LANG", "C");
+		Console.SetOut(Log = new StringWriter());
 		PlayerPrefs.FilePath = Path.GetTempFileName();
+		File.Delete(PlayerPrefs.FilePath);
 		Example example = Example.Build();
 		example.Command(string.Empty);
 		return example;
@@ -85,5 +96,52 @@ public static class Play
 	public static bool CanMove(int[,] _Board){
 		int merged;
 		return Moves.Any(m => !Same(Slide(_Board, m, out merged), _Board));
+	}
+}
+
+/// <summary>
+/// A copy of the game started in a process of its own, with typed input.
+/// </summary>
+public class Copy : IDisposable
+{
+	readonly Process Process;
+	readonly StringBuilder Output = new StringBuilder();
+
+	public Copy(params string[] _Settings){
+		ProcessStartInfo info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Game.dll")){
+			RedirectStandardInput = true, RedirectStandardOutput = true, StandardOutputEncoding = Encoding.UTF8 };
+		info.Environment["LANG"] = "C";
+		info.Environment["PLAYERPREFS"] = Path.GetTempFileName();
+		foreach(string setting in _Settings){
+			info.Environment[setting.Split('=')[0]] = setting.Split('=')[1];
+		}
+		Process = Process.Start(info);
+		Process.OutputDataReceived += (sender, line) => { lock(Output){ Output.AppendLine(line.Data); } };
+		Process.BeginOutputReadLine();
+	}
+
+	public string Text {
+		get { lock(Output){ return Output.ToString(); } }
+	}
+
+	/// <summary>
+	/// Types the command, then empty lines until the text shows; returns what came after the command.
+	/// </summary>
+	public string Until(string _Command, string _Text){
+		int start = Text.Length;
+		Process.StandardInput.WriteLine(_Command);
+		for(Stopwatch watch = Stopwatch.StartNew(); watch.Elapsed.TotalSeconds < 30; Thread.Sleep(200)){
+			string since = Text.Substring(start);
+			if(since.Contains(_Text)){
+				return since;
+			}
+			Process.StandardInput.WriteLine();
+		}
+		throw new Xunit.Sdk.XunitException("No \"" + _Text + "\" after " + _Command + ":\n" + Text.Substring(start));
+	}
+
+	public void Dispose(){
+		Process.Kill();
+		Process.WaitForExit();
 	}
 }
