@@ -54,6 +54,7 @@ public class GoogleAPI : MonoBehaviour , RealTimeMultiplayerListener
 	{
 		Debug.Log ("OnPeersDisconnected");
 		GoogleActive = false;
+		Main.Disconnection();
 	}
 	
 	public void OnRealTimeMessageReceived(bool isReliable, string senderId, byte[] data)

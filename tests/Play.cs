@@ -29,6 +29,23 @@ public static class Play
 		return example;
 	}
 
+	/// <summary>
+	/// Lets the frames run until the condition holds, for at most 20 seconds.
+	/// </summary>
+	public static void Until(Example _Example, Func<bool> _Condition){
+		for(Stopwatch watch = Stopwatch.StartNew(); !_Condition() && watch.Elapsed.TotalSeconds < 20; Thread.Sleep(50)){
+			_Example.Command(string.Empty);
+		}
+		Xunit.Assert.True(_Condition());
+	}
+
+	/// <summary>
+	/// The rows of the board under the named panel, in the last screen of the text.
+	/// </summary>
+	public static string Grid(string _Screen, string _Panel){
+		return string.Join("\n", _Screen.Substring(_Screen.LastIndexOf(_Panel + "\n  GamePanle_My")).Split('\n').Skip(2).Take(4));
+	}
+
 	public static int[,] Read(dfControl _Board){
 		string[][] rows = Example.Board(_Board);
 		int[,] board = new int[4,4];
@@ -128,16 +145,20 @@ public class Copy : IDisposable
 	/// Types the command, then empty lines until the text shows; returns what came after the command.
 	/// </summary>
 	public string Until(string _Command, string _Text){
+		return Until(_Command, since => since.Contains(_Text));
+	}
+
+	public string Until(string _Command, Func<string,bool> _Shows){
 		int start = Text.Length;
 		Process.StandardInput.WriteLine(_Command);
-		for(Stopwatch watch = Stopwatch.StartNew(); watch.Elapsed.TotalSeconds < 30; Thread.Sleep(200)){
+		for(Stopwatch watch = Stopwatch.StartNew(); watch.Elapsed.TotalSeconds < 20; Thread.Sleep(100)){
 			string since = Text.Substring(start);
-			if(since.Contains(_Text)){
+			if(_Shows(since)){
 				return since;
 			}
 			Process.StandardInput.WriteLine();
 		}
-		throw new Xunit.Sdk.XunitException("No \"" + _Text + "\" after " + _Command + ":\n" + Text.Substring(start));
+		throw new Xunit.Sdk.XunitException("Not shown after " + _Command + ":\n" + Text.Substring(start));
 	}
 
 	public void Dispose(){
