@@ -36,6 +36,7 @@ public class GameMainNpc : MonoBehaviour
 	
 	// Update is called once per frame
 	void Update () {
+		NpcMoveCube ();
 	}
 	
 	#region GameRule 
@@ -72,8 +73,8 @@ public class GameMainNpc : MonoBehaviour
 				if(GameItem[Point_[0]][Point_[1]].CubeLabel.TextScale != FontSize[fontType]){
 					GameItem[Point_[0]][Point_[1]].CubeLabel.TextScale = FontSize[fontType];
 				}
-				// Colour is also keyed on digit count, so 16 and 64 share a colour.
-				GameItem[Point_[0]][Point_[1]].CubeLabel.BackgroundColor = ColorList[GameItem[Point_[0]][Point_[1]].CubeLabel.Text.Length-1];
+				// Colour is keyed on the tile's value, as GameMain keys ColorList.
+				GameItem[Point_[0]][Point_[1]].CubeLabel.BackgroundColor = ColorList[GameNumber[Point_[0]][Point_[1]]];
 				go.SetActive(true);
 			}
 		}
@@ -160,17 +161,21 @@ public class GameMainNpc : MonoBehaviour
 			int NextPoint = 0;
 			for(int GameX = 0; GameX < GameSize[0]; GameX++){
 				if( GameNumber[GameX][GameY] > 0){
-					// NextPoint is the packing slot. It advances only past a different non-zero
-					// value, so an empty or equal slot receives the tile. A merged tile can merge
-					// again in the same pass: row 2,2,4 becomes 8,0,0.
+					// NextPoint is the packing slot. It advances past a different non-zero value,
+					// so an empty or equal slot receives the tile, and after a merge, so a merged
+					// tile does not merge again in the same pass: row 2,2,4 becomes 4,4,0.
 					if(GameNumber[NextPoint][GameY] != GameNumber[GameX][GameY] && GameNumber[NextPoint][GameY] != 0)
 					{
 						NextPoint++;
 					}
 					// A tile already sitting in its slot has not moved and must not set GetMove.
 					if(NextPoint != GameX){
+						bool Merge = GameNumber[NextPoint][GameY] > 0;
 						ReplaceItem(GameX,GameY,NextPoint,GameY);
 						GetMove = true;
+						if(Merge){
+							NextPoint++;
+						}
 					}
 				}
 			}
@@ -188,8 +193,12 @@ public class GameMainNpc : MonoBehaviour
 						NextPoint--;
 					}
 					if(NextPoint != GameX){
+						bool Merge = GameNumber[NextPoint][GameY] > 0;
 						ReplaceItem(GameX,GameY,NextPoint,GameY);
 						GetMove = true;
+						if(Merge){
+							NextPoint--;
+						}
 					}
 				}
 			}
@@ -209,8 +218,12 @@ public class GameMainNpc : MonoBehaviour
 						NextPoint++;
 					}
 					if(NextPoint != GameX){
+						bool Merge = GameNumber[GameY][NextPoint] > 0;
 						ReplaceItem(GameY,GameX,GameY,NextPoint);
 						GetMove = true;
+						if(Merge){
+							NextPoint++;
+						}
 					}
 				}
 			}
@@ -229,8 +242,12 @@ public class GameMainNpc : MonoBehaviour
 						NextPoint--;
 					}
 					if(NextPoint != GameX){
+						bool Merge = GameNumber[GameY][NextPoint] > 0;
 						ReplaceItem(GameY,GameX,GameY,NextPoint);
 						GetMove = true;
+						if(Merge){
+							NextPoint--;
+						}
 					}
 				}
 			}
@@ -265,7 +282,7 @@ public class GameMainNpc : MonoBehaviour
 		if(GameItem[_ReplaceNextPointX][_ReplaceNextPointY].CubeLabel.TextScale != FontSize[fontType])
 			GameItem[_ReplaceNextPointX][_ReplaceNextPointY].CubeLabel.TextScale = FontSize[fontType];				
 		
-		GameItem[_ReplaceNextPointX][_ReplaceNextPointY].CubeLabel.BackgroundColor = ColorList[GameItem[_ReplaceNextPointX][_ReplaceNextPointY].CubeLabel.Text.Length-1];
+		GameItem[_ReplaceNextPointX][_ReplaceNextPointY].CubeLabel.BackgroundColor = ColorList[GameNumber[_ReplaceNextPointX][_ReplaceNextPointY]];
 
 	}
 	#endregion
