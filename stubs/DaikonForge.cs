@@ -169,7 +169,7 @@ public abstract class dfTweenPlayableBase : MonoBehaviour
 /// </summary>
 public class dfTweenComponent<T> : dfTweenPlayableBase
 {
-	public T StartValue, EndValue;
+	public T EndValue;
 	public float Length = .5f;
 	float StartTime = float.NaN;
 

@@ -10,7 +10,7 @@ namespace UnityEngine
 {
 	public enum NetworkConnectionError { NoError = 0, IncorrectParameters = -5, ConnectionFailed = 15, CreateSocketOrThreadFailure = -2 }
 
-	public enum NetworkDisconnection { LostConnection = 20, Disconnected = 19 }
+	public enum NetworkDisconnection { LostConnection = 20 }
 
 	public struct NetworkPlayer
 	{
