@@ -203,6 +203,7 @@ namespace UnityEngine
 				Object.Destroy(go);
 			}
 			Invokes.Clear();
+			Posted.Clear();
 			Time.time = 0;
 			Loaded = false;
 		}
@@ -256,7 +257,11 @@ namespace UnityEngine
 			}
 			Action action;
 			while(Posted.TryDequeue(out action)){
-				action();
+				try{
+					action();
+				}catch(Exception ex){
+					Debug.Log(ex);
+				}
 			}
 			foreach(var call in Invokes.Where(i => i.Item3 <= Time.time).ToList()){
 				Invokes.Remove(call);
