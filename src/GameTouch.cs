@@ -8,9 +8,13 @@ public class GameTouch : MonoBehaviour
 
 	public void OnEnable () 
 	{
-		// Each enable adds another handler, so a re-enabled object without UnsubscribeEvent gets
-		// every swipe twice.
+		// Each enable adds the handler; OnDisable removes it again.
 		EasyTouch.On_SwipeEnd += On_SwipeEnd;
+	}
+
+	void OnDisable () 
+	{
+		UnsubscribeEvent();
 	}
 
 	void UnsubscribeEvent() 

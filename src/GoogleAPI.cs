@@ -75,7 +75,11 @@ public class GoogleAPI : MonoBehaviour , RealTimeMultiplayerListener
 	}
 	void GoogleLoginSuccess(bool success){
 		Debug.Log ("GoogleLoginSuccess");
-		Main.LoginSuccess();
+		if (success) {
+			Main.LoginSuccess();
+		} else {
+			Main.GoogleBack();
+		}
 	}
 	public void Logout(){
 		GooglePlayGames.PlayGamesPlatform.Instance.SignOut ();

@@ -33,14 +33,14 @@ public class WIFIAPI : MonoBehaviour
 		MessageLabel.Text = MyIP.Split("."[0])[3];
 	}
 	/// <summary>
-	/// Non-numeric input restores the last accepted number and steps the cursor back one place.
-	/// Empty input or 0 clears the box and sets MyAdress to 0.
+	/// Non-numeric input or a number above 255 restores the last accepted number and steps the cursor
+	/// back one place. Empty input or 0 clears the box and sets MyAdress to 0.
 	/// </summary>
 	public void OnChange(){
 		int aaaa;
 		bool TryError = false;
 		try{
-			aaaa = (ConnectIP.Text!=string.Empty)? int.Parse(ConnectIP.Text):0;
+			aaaa = (ConnectIP.Text!=string.Empty)? byte.Parse(ConnectIP.Text):0;
 		}catch{
 			TryError = true;
 			aaaa = MyAdress;

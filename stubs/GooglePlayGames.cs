@@ -1,7 +1,8 @@
 // Stand-in for Google Play Games (sign-in and real-time multiplayer), a service that can't be had
-// here. Sign-in always succeeds. A quick game meets another copy of the game on this machine through
-// a loopback port (PLAYGAMES_PORT, default 26000): the first copy waits, the second joins, and
-// messages go between them. Callbacks arrive on the main thread, within the frame loop.
+// here. Sign-in succeeds unless PLAYGAMES_SIGNIN is "cancel" (the user cancels it). A quick game
+// meets another copy of the game on this machine through a loopback port (PLAYGAMES_PORT, default
+// 26000): the first copy waits, the second joins, and messages go between them. Callbacks arrive on
+// the main thread, within the frame loop.
 using System;
 using System.IO;
 using System.Net;
@@ -28,6 +29,7 @@ namespace GooglePlayGames
 	public class PlayGamesPlatform
 	{
 		public static bool DebugLogEnabled;
+		public static bool SignInCancelled = Environment.GetEnvironmentVariable("PLAYGAMES_SIGNIN") == "cancel";
 		public static PlayGamesPlatform Instance { get; private set; }
 		public readonly RealTimeMultiplayerClient RealTime = new RealTimeMultiplayerClient();
 
@@ -36,7 +38,7 @@ namespace GooglePlayGames
 		}
 
 		public void Authenticate(Action<bool> _Callback){
-			PlayerLoop.Post(() => _Callback(true));
+			PlayerLoop.Post(() => _Callback(!SignInCancelled));
 		}
 
 		public void SignOut(){

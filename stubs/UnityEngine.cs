@@ -21,6 +21,9 @@ namespace UnityEngine
 			GameObject go = (GameObject)_Object;
 			go.transform.SetParent(null);
 			go.Destroyed = true;
+			foreach(MonoBehaviour b in go.Components.OfType<MonoBehaviour>()){
+				b.Refresh();
+			}
 			PlayerLoop.Objects.Remove(go);
 			foreach(Transform child in go.transform.children.ToArray()){
 				Destroy(child.gameObject);
@@ -173,7 +176,10 @@ namespace UnityEngine
 
 		internal void Refresh(){
 			if(!isActiveAndEnabled){
-				Enabled = false;
+				if(Enabled){
+					Enabled = false;
+					Message("OnDisable");
+				}
 			}else if(!Enabled){
 				Enabled = true;
 				Message("OnEnable");
@@ -188,8 +194,9 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// The engine's frame loop: OnEnable when a behaviour becomes active, Start once, Update each
-	/// frame, Invoke'd methods when their time has come, and work handed over from other threads.
+	/// The engine's frame loop: OnEnable when a behaviour becomes active, OnDisable when it stops being
+	/// so, Start once, Update each frame, Invoke'd methods when their time has come, and work handed
+	/// over from other threads.
 	/// </summary>
 	public static class PlayerLoop
 	{

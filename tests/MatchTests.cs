@@ -27,6 +27,19 @@ public class MatchTests
 	}
 
 	[Fact]
+	public void ACancelledSignInConnectsToNoGame(){
+		PlayGamesPlatform.SignInCancelled = true;
+		try{
+			Example e = Play.Start();
+			e.Command("Multiplayer");
+			Assert.False(e.Game.GoogleUI_Panel.IsVisible);
+			Assert.DoesNotContain("\nConnect\n", Play.Log.ToString());
+		}finally{
+			PlayGamesPlatform.SignInCancelled = false;
+		}
+	}
+
+	[Fact]
 	public void MultiplayerInBothCopiesStartsAGame(){
 		Copy copy;
 		Example e = Match(out copy);

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -40,5 +41,13 @@ public class SinglePlayTests
 		foreach(string move in Play.Moves){
 			Play.Move(e, e.Game.GamePanle_My, move, "swipe " + char.ToUpper(move[0]) + move.Substring(1));
 		}
+		GameTouch touch = PlayerLoop.Behaviours().OfType<GameTouch>().Single();
+		touch.enabled = false;
+		touch.enabled = true;
+		int start = Play.Log.ToString().Length;
+		e.Command("swipe Left");
+		Object.Destroy(touch.gameObject);
+		e.Command("swipe Left");
+		Assert.Single(Regex.Matches(Play.Log.ToString().Substring(start), "Left : "));
 	}
 }
