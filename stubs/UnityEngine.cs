@@ -21,9 +21,7 @@ namespace UnityEngine
 			GameObject go = (GameObject)_Object;
 			go.transform.SetParent(null);
 			go.Destroyed = true;
-			foreach(MonoBehaviour b in go.Components.OfType<MonoBehaviour>()){
-				b.Refresh();
-			}
+			PlayerLoop.Refresh(go);
 			PlayerLoop.Objects.Remove(go);
 			foreach(Transform child in go.transform.children.ToArray()){
 				Destroy(child.gameObject);
@@ -236,7 +234,7 @@ namespace UnityEngine
 		}
 
 		internal static void Refresh(GameObject _Object){
-			if(Loaded && !_Object.Destroyed){
+			if(Loaded){
 				foreach(MonoBehaviour b in _Object.Components.OfType<MonoBehaviour>()){
 					b.Refresh();
 				}
