@@ -66,7 +66,7 @@ public class LobbyTests
 			copy.Until("type 1", "ConnectIP: [1]");
 			copy.Until("JoinRoom", "MessagePanelClient");
 			Assert.DoesNotContain("MessagePanel", e.Command("WIFIAPI.Logout"));
-			copy.Until(string.Empty, "OnFailedToConnect WIFIAPI");
+			copy.Until(string.Empty, since => copy.Text.Contains("OnFailedToConnect WIFIAPI"));
 		}
 		Assert.DoesNotContain("WIFIUI", e.Command("GameTitle"));
 	}
