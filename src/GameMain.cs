@@ -435,7 +435,7 @@ public class GameMain:MonoBehaviour {
 	/// or merged.
 	/// </summary>
 	public bool MoveL(){
-		bool XReturn = false;
+		bool GetMove = false;
 		for(int i = 0 ; i < GameSize[1] ; i++){//Y 0 ~ 3
 			int ReplaceNextPointX = 0;
 			for(int j = 0 ; j < GameSize[0] ; j++){//X 0 ~ 3
@@ -449,14 +449,14 @@ public class GameMain:MonoBehaviour {
 					}
 					// A tile already at its target stays where it is and does not count as a move.
 					if(ReplaceNextPointX != j){
-						bool Xbool = false;
+						bool Merge = false;
 						if(GameNumber[ReplaceNextPointX][i] > 0){
-							Xbool = true;
+							Merge = true;
 						}
 
 						ReplaceItem(j,i,ReplaceNextPointX,i);
-						XReturn = true;
-		if(Xbool){
+						GetMove = true;
+						if(Merge){
 							ReplaceNextPointX +=1;
 						}
 					}
@@ -464,14 +464,14 @@ public class GameMain:MonoBehaviour {
 			}
 		}
 
-		return XReturn;
+		return GetMove;
 	}
 
 	/// <summary>
 	/// Mirror of MoveL: same rules, scanning from the right edge toward the left.
 	/// </summary>
 	public bool MoveR(){
-		bool XReturn = false;
+		bool GetMove = false;
 		for(int i = 0 ; i < GameSize[1] ; i++){//Y 0 ~ 3
 			int ReplaceNextPointX = GameSize[0] - 1;
 			for(int j = GameSize[0] - 1 ; j >= 0 ; j--){//X 0 ~ 3
@@ -482,14 +482,14 @@ public class GameMain:MonoBehaviour {
 						}
 					}
 					if(ReplaceNextPointX != j){
-						bool Xbool = false;
+						bool Merge = false;
 						if(GameNumber[ReplaceNextPointX][i] > 0){
-							Xbool = true;
+							Merge = true;
 						}
 
 						ReplaceItem(j,i,ReplaceNextPointX,i);
-						XReturn = true;
-						if(Xbool){
+						GetMove = true;
+						if(Merge){
 							ReplaceNextPointX -=1;
 						}
 					}
@@ -497,7 +497,7 @@ public class GameMain:MonoBehaviour {
 			}
 		}
 
-		return XReturn;
+		return GetMove;
 	}
 
 	/// <summary>
@@ -505,7 +505,7 @@ public class GameMain:MonoBehaviour {
 	/// </summary>
 	public bool MoveU(){
 		
-		bool XReturn = false;
+		bool GetMove = false;
 		for(int i = 0 ; i < GameSize[0] ; i++){//X 0 ~ 3
 			int ReplaceNextPointY = 0;
 			for(int j = 0 ; j < GameSize[1] ; j++){//Y 0 ~ 3
@@ -517,13 +517,13 @@ public class GameMain:MonoBehaviour {
 					}
 					if(ReplaceNextPointY != j){
 						
-						bool Xbool = false;
+						bool Merge = false;
 						if(GameNumber[i][ReplaceNextPointY] > 0){
-							Xbool = true;
+							Merge = true;
 						}
 						ReplaceItem(i,j,i,ReplaceNextPointY);
-						XReturn = true;
-						if(Xbool){
+						GetMove = true;
+						if(Merge){
 							ReplaceNextPointY +=1;
 						}
 					}
@@ -531,14 +531,14 @@ public class GameMain:MonoBehaviour {
 			}
 		}
 
-		return XReturn;
+		return GetMove;
 	}
 
 	/// <summary>
 	/// Mirror of MoveU, scanning from the last index toward 0.
 	/// </summary>
 	public bool MoveD(){
-		bool XReturn = false;
+		bool GetMove = false;
 		for(int i = 0 ; i < GameSize[0] ; i++){//X 0 ~ 3
 			int ReplaceNextPointY = GameSize[1] - 1;
 			for(int j = GameSize[1] - 1 ; j >= 0 ; j--){//Y 0 ~ 3
@@ -549,13 +549,13 @@ public class GameMain:MonoBehaviour {
 						}
 					}
 					if(ReplaceNextPointY != j){
-						bool Xbool = false;
+						bool Merge = false;
 						if(GameNumber[i][ReplaceNextPointY] > 0){
-							Xbool = true;
+							Merge = true;
 						}
 						ReplaceItem(i,j,i,ReplaceNextPointY);
-						XReturn = true;
-						if(Xbool){
+						GetMove = true;
+						if(Merge){
 							ReplaceNextPointY -=1;
 						}
 					}
@@ -563,7 +563,7 @@ public class GameMain:MonoBehaviour {
 			}
 		}
 
-		return XReturn;
+		return GetMove;
 	}
 
 	/// <summary>
