@@ -222,8 +222,8 @@ public class GameMain:MonoBehaviour {
 		// AttackNumberList); if no empty cell exists the attack ends the game for this side and
 		// tells the opponent "win".
 		case "atk":
-			bool Xbool = RandCube(1,AttackNumberList[UnityEngine.Random.Range(0,10)],"Atk");
-			if(Xbool == false){
+			bool Placed = RandCube(1,AttackNumberList[UnityEngine.Random.Range(0,10)],"Atk");
+			if(Placed == false){
 				GameStartStatus = false;
 				GameOver_My.gameObject.SetActive(true);
 				GameOver_My.IsVisible = true;
@@ -286,48 +286,48 @@ public class GameMain:MonoBehaviour {
 		// CreateCube is cleared here so the next move must set it again before another tile is
 		// spawned.
 		CreateCube = false;
-		bool Upbool = false;
+		bool Placed = false;
 		for( int i = 0 ; i < _Number ; i++){
-			int[] Xarray = GetPoint();
-			if(Xarray != null){
-				GameObject Xobj = GamePanle_My.AddPrefab(Item).gameObject;
-				CubeMain XCubeMain = Xobj.GetComponent<CubeMain>();
+			int[] GamePoint = GetPoint();
+			if(GamePoint != null){
+				GameObject go = GamePanle_My.AddPrefab(Item).gameObject;
+				CubeMain cm = go.GetComponent<CubeMain>();
 				// Cells are 115 units apart with a 10-unit margin, so cell (2,1) sits at
 				// (240,125); ReplaceItem uses the same formula for moved tiles.
-				Vector3 XPos = new Vector3(10 + (Xarray[0]*115),10 + (Xarray[1]*115),0);
+				Vector3 Position = new Vector3(10 + (GamePoint[0]*115),10 + (GamePoint[1]*115),0);
 
-				GameNumber[Xarray[0]][Xarray[1]] = _SetInt;
-				GameItem[Xarray[0]][Xarray[1]] = XCubeMain;
+				GameNumber[GamePoint[0]][GamePoint[1]] = _SetInt;
+				GameItem[GamePoint[0]][GamePoint[1]] = cm;
 
-				GameItem[Xarray[0]][Xarray[1]].CubeLabel.RelativePosition = XPos;
-				GameItem[Xarray[0]][Xarray[1]].CubeLabel.Text = GameNumber[Xarray[0]][Xarray[1]].ToString();
+				GameItem[GamePoint[0]][GamePoint[1]].CubeLabel.RelativePosition = Position;
+				GameItem[GamePoint[0]][GamePoint[1]].CubeLabel.Text = GameNumber[GamePoint[0]][GamePoint[1]].ToString();
 				// The color comes from the label text parsed back to an int, so every tile value
 				// must be a key in ColorList.
-				GameItem[Xarray[0]][Xarray[1]].CubeLabel.BackgroundColor = ColorList[ int.Parse( GameItem[Xarray[0]][Xarray[1]].CubeLabel.Text ) ];
+				GameItem[GamePoint[0]][GamePoint[1]].CubeLabel.BackgroundColor = ColorList[ int.Parse( GameItem[GamePoint[0]][GamePoint[1]].CubeLabel.Text ) ];
 				// Number of digits minus one indexes FontSize, so "2" uses FontSize[0] and "16384"
 				// uses FontSize[4].
-				var textLength = GameItem[Xarray[0]][Xarray[1]].CubeLabel.Text.Length - 1;
-				if(GameItem[Xarray[0]][Xarray[1]].CubeLabel.TextScale != FontSize[textLength]){
-					GameItem[Xarray[0]][Xarray[1]].CubeLabel.TextScale = FontSize[textLength];
+				var textLength = GameItem[GamePoint[0]][GamePoint[1]].CubeLabel.Text.Length - 1;
+				if(GameItem[GamePoint[0]][GamePoint[1]].CubeLabel.TextScale != FontSize[textLength]){
+					GameItem[GamePoint[0]][GamePoint[1]].CubeLabel.TextScale = FontSize[textLength];
 				}
-				Xobj.SetActive(true);
+				go.SetActive(true);
 
 				switch(_Status){
 				case "Atk":
-					GameItem[Xarray[0]][Xarray[1]].CubeTween_Attack.Play();
+					GameItem[GamePoint[0]][GamePoint[1]].CubeTween_Attack.Play();
 					break;
 				default:
-					GameItem[Xarray[0]][Xarray[1]].CubeTween_ScaleBig.Play();
+					GameItem[GamePoint[0]][GamePoint[1]].CubeTween_ScaleBig.Play();
 					break;
 				}
 
-				GameItem[Xarray[0]][Xarray[1]].CubeLabel.Opacity = 1;
-				Upbool = true;
+				GameItem[GamePoint[0]][GamePoint[1]].CubeLabel.Opacity = 1;
+				Placed = true;
 			}
 		}
 
 		GameSend();
-		return Upbool;
+		return Placed;
 	}
 
 	/// <summary>
@@ -336,21 +336,21 @@ public class GameMain:MonoBehaviour {
 	/// </summary>
 	private int[] GetPoint(){
 		for(int i = 0 ; i < 3 ; i ++){
-			int[] Xarray = new int[2];
-			Xarray[0] = UnityEngine.Random.Range(0,GameSize[0]);
-			Xarray[1] = UnityEngine.Random.Range(0,GameSize[1]);
-			if(GameNumber[Xarray[0]][Xarray[1]] == 0){
-				return Xarray;
+			int[] GamePoint = new int[2];
+			GamePoint[0] = UnityEngine.Random.Range(0,GameSize[0]);
+			GamePoint[1] = UnityEngine.Random.Range(0,GameSize[1]);
+			if(GameNumber[GamePoint[0]][GamePoint[1]] == 0){
+				return GamePoint;
 			}
 		}
 
 		for(int i = 0 ; i < GameSize[0] ; i ++){
 			for(int j = 0 ; j < GameSize[1] ; j++){
 				if(GameNumber[i][j] == 0){
-					int[] Xarray = new int[2];
-					Xarray[0] = i;
-					Xarray[1] = j;
-					return Xarray;
+					int[] GamePoint = new int[2];
+					GamePoint[0] = i;
+					GamePoint[1] = j;
+					return GamePoint;
 				}
 			}
 		}

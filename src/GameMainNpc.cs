@@ -56,25 +56,25 @@ public class GameMainNpc : MonoBehaviour
 		// recursive retry has already spawned one.
 		CreateCube = false;
 		for (int i=0; i<_Number; i++) {
-			int[] Point_ = GetPoint();
-			if(Point_ != null){
+			int[] GamePoint = GetPoint();
+			if(GamePoint != null){
 				GameObject go = GamePanle_My.AddPrefab(Item).gameObject;
 				CubeMain cm = go.GetComponent<CubeMain>();
-				GameNumber[Point_[0]][Point_[1]] = firstNumberList[Random.Range(0,firstNumberList.Length)];
-				GameItem[Point_[0]][Point_[1]] = cm;
-				GameItem[Point_[0]][Point_[1]].gameObject.transform.localRotation = Quaternion.identity;
+				GameNumber[GamePoint[0]][GamePoint[1]] = firstNumberList[Random.Range(0,firstNumberList.Length)];
+				GameItem[GamePoint[0]][GamePoint[1]] = cm;
+				GameItem[GamePoint[0]][GamePoint[1]].gameObject.transform.localRotation = Quaternion.identity;
 				// Cells are 115 units apart with a 10 unit margin, so cell (2,1) sits at
 				// (240,125).
-				GameItem[Point_[0]][Point_[1]].CubeLabel.RelativePosition = new Vector3((Point_[0]*115)+10,(Point_[1]*115)+10);
-				GameItem[Point_[0]][Point_[1]].CubeLabel.Text = GameNumber[Point_[0]][Point_[1]].ToString();
+				GameItem[GamePoint[0]][GamePoint[1]].CubeLabel.RelativePosition = new Vector3((GamePoint[0]*115)+10,(GamePoint[1]*115)+10);
+				GameItem[GamePoint[0]][GamePoint[1]].CubeLabel.Text = GameNumber[GamePoint[0]][GamePoint[1]].ToString();
 				// Size is picked by digit count minus one: "2" gives 0 and "1024" gives 3.
 				// FontSize needs an entry for every digit count the board can reach.
-				int fontType = GameItem[Point_[0]][Point_[1]].CubeLabel.Text.Length-1;			
-				if(GameItem[Point_[0]][Point_[1]].CubeLabel.TextScale != FontSize[fontType]){
-					GameItem[Point_[0]][Point_[1]].CubeLabel.TextScale = FontSize[fontType];
+				int fontType = GameItem[GamePoint[0]][GamePoint[1]].CubeLabel.Text.Length-1;			
+				if(GameItem[GamePoint[0]][GamePoint[1]].CubeLabel.TextScale != FontSize[fontType]){
+					GameItem[GamePoint[0]][GamePoint[1]].CubeLabel.TextScale = FontSize[fontType];
 				}
 				// Colour is keyed on the tile's value, as GameMain keys ColorList.
-				GameItem[Point_[0]][Point_[1]].CubeLabel.BackgroundColor = ColorList[GameNumber[Point_[0]][Point_[1]]];
+				GameItem[GamePoint[0]][GamePoint[1]].CubeLabel.BackgroundColor = ColorList[GameNumber[GamePoint[0]][GamePoint[1]]];
 				go.SetActive(true);
 			}
 		}
