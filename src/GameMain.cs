@@ -127,10 +127,10 @@ public class GameMain:MonoBehaviour {
 
 	public void GameReset(){
 
-		foreach(CubeMain[] X in GameItem){
-			foreach(CubeMain Y in X){
-				if(Y != null){
-					Y.DestroyDelay(0);
+		foreach(CubeMain[] cm in GameItem){
+			foreach(CubeMain c in cm){
+				if(c != null){
+					c.DestroyDelay(0);
 				}
 				
 			}
@@ -655,20 +655,20 @@ public class GameMain:MonoBehaviour {
 	/// commas. The empty-string check never fires because the score is written first.
 	/// </summary>
 	private string GameNumberToString(int[][] _GameNumber){
-		string Xstring = string.Empty;
+		string NumberString = string.Empty;
 
-		Xstring += MyScore.ToString();
+		NumberString += MyScore.ToString();
 
-		foreach(int[] X in _GameNumber){
-			foreach(int Y in X){
-				if(Xstring == string.Empty){
-					Xstring += Y.ToString();
+		foreach(int[] Row in _GameNumber){
+			foreach(int Number in Row){
+				if(NumberString == string.Empty){
+					NumberString += Number.ToString();
 				}else{
-					Xstring = Xstring  + "," + Y.ToString();
+					NumberString = NumberString  + "," + Number.ToString();
 				}
 			}
 		}
-		return Xstring;
+		return NumberString;
 	}
 
 	/// <summary>
@@ -676,64 +676,64 @@ public class GameMain:MonoBehaviour {
 	/// other 25 fill the board, so fewer fields or non-numeric text will throw.
 	/// </summary>
 	private int[][] GameNumberDecode(string _DecodeString){
-		int[][] XArray = new int[5][]{new int[5],new int[5],new int[5],new int[5],new int[5]};
-		string[] _Array = _DecodeString.Split(',');
+		int[][] ReceiveNumber = new int[5][]{new int[5],new int[5],new int[5],new int[5],new int[5]};
+		string[] Fields = _DecodeString.Split(',');
 
 		int X = 5;
 		int Y = 5;
 
-		int Xcount = 0;
-		NpcScoreLabel.Text = "[sprite \"" + EnemyCountry + "\"] Player : " + _Array[Xcount].ToString();
-		Xcount +=1;
+		int FieldIndex = 0;
+		NpcScoreLabel.Text = "[sprite \"" + EnemyCountry + "\"] Player : " + Fields[FieldIndex].ToString();
+		FieldIndex +=1;
 		for(int i = 0 ; i < X ; i++){
 			for(int j = 0 ; j < Y ; j++){
-				XArray[i][j] = int.Parse(_Array[Xcount]);
-				Xcount +=1;
+				ReceiveNumber[i][j] = int.Parse(Fields[FieldIndex]);
+				FieldIndex +=1;
 			}
 		}
-		return XArray;
+		return ReceiveNumber;
 	}
 
 	/// <summary>
 	/// Game over only when every cell is filled and no cell equals a neighbor along either axis.
-	/// The break only leaves the inner loop, which is harmless because XBool stays false once it is
+	/// The break only leaves the inner loop, which is harmless because GameOver stays false once it is
 	/// cleared.
 	/// </summary>
 	private void GameOverCheck(){
-		bool XBool = true;
+		bool GameOver = true;
 		int X = GameSize[0]-1;
 		int Y = GameSize[1]-1;
 		for(int i = 0 ; i <= X ; i++){
 			for(int j = 0 ; j <= Y ; j++){
 				
 				if(GameNumber[i][j] == 0){
-					XBool = false;
+					GameOver = false;
 					break;
 				}else{
 					if(i-1 >= 0){
 						if(GameNumber[i][j] == GameNumber[i-1][j]){
-							XBool = false;
+							GameOver = false;
 							break;
 						}
 					}
 					
 					if(i+1 <= X){
 						if(GameNumber[i][j] == GameNumber[i+1][j]){
-							XBool = false;
+							GameOver = false;
 							break;
 						}
 					}
 					
 					if(j-1 >= 0){
 						if(GameNumber[i][j] == GameNumber[i][j-1]){
-							XBool = false;
+							GameOver = false;
 							break;
 						}
 					}
 					
 					if(j+1 <= Y){
 						if(GameNumber[i][j] == GameNumber[i][j+1]){
-							XBool = false;
+							GameOver = false;
 							break;
 						}
 					}
@@ -741,7 +741,7 @@ public class GameMain:MonoBehaviour {
 			}
 		}
 
-		if(XBool){
+		if(GameOver){
 			Debug.Log("GameOver_My.IsVisible:" + GameOver_My.IsVisible);
 			GameStartStatus = false;
 			GameOver_My.gameObject.SetActive(true);
@@ -844,16 +844,16 @@ public class GameMain:MonoBehaviour {
 	}
 
 	private void SoundFirst(){
-		string Xkey = "SoundOn";
+		string SoundKey = "SoundOn";
 		// On first run the setting is saved as on, so it defaults to enabled.
-		if(PlayerPrefs.HasKey(Xkey)){
-			if(PlayerPrefs.GetInt(Xkey) == 1){
+		if(PlayerPrefs.HasKey(SoundKey)){
+			if(PlayerPrefs.GetInt(SoundKey) == 1){
 				SoundOn = true;
 			}else{
 				SoundOn = false;
 			}
 		}else{
-			PlayerPrefs.SetInt(Xkey,1);
+			PlayerPrefs.SetInt(SoundKey,1);
 			SoundOn = true;
 		}
 
@@ -866,12 +866,12 @@ public class GameMain:MonoBehaviour {
 
 	public dfButton SoundSwitchButton;
 	public void SoundSwitch(){
-		string Xkey = "SoundOn";
+		string SoundKey = "SoundOn";
 		if(SoundOn){
 			SoundOn = false;
 			SoundSwitchButton.Text = "[sprite \"Sound_Mute\"]";
 			MusicControl(false);
-			PlayerPrefs.SetInt(Xkey,0);
+			PlayerPrefs.SetInt(SoundKey,0);
 		}else{
 			SoundOn = true;
 			SoundSwitchButton.Text = "[sprite \"Sound_Open\"]";
@@ -879,7 +879,7 @@ public class GameMain:MonoBehaviour {
 			if(GameStartStatus){
 				MusicControl(true);
 			}
-			PlayerPrefs.SetInt(Xkey,1);
+			PlayerPrefs.SetInt(SoundKey,1);
 		}
 	}
 
