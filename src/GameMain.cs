@@ -583,17 +583,17 @@ public class GameMain:MonoBehaviour {
 			}
 		}
 		// 1 means a merge (score, skill and flash); 2 means a plain slide into an empty cell.
-		int REPLACE_BOOL = 0;
+		int ReplaceType = 0;
 		if(GameNumber[_ReplaceNextPointX][_ReplaceNextPointY] > 0){
-			REPLACE_BOOL = 1;
+			ReplaceType = 1;
 		}else if(GameItem[_ReplaceX][_ReplaceY] != null){
-			REPLACE_BOOL = 2;
+			ReplaceType = 2;
 		} 
 
 		GameNumber[_ReplaceNextPointX][_ReplaceNextPointY] += GameNumber[_ReplaceX][_ReplaceY];
 		GameNumber[_ReplaceX][_ReplaceY] = 0;
 
-		if(REPLACE_BOOL == 1){
+		if(ReplaceType == 1){
 			MyScore += GameNumber[_ReplaceNextPointX][_ReplaceNextPointY];
 			MySkill += GameNumber[_ReplaceNextPointX][_ReplaceNextPointY];
 			// Each full skill bar gives one attack and the rest carries over. With MaxValue 100
@@ -626,20 +626,20 @@ public class GameMain:MonoBehaviour {
 		}
 		GameItem[_ReplaceNextPointX][_ReplaceNextPointY].CubeLabel.BackgroundColor = ColorList[ int.Parse( GameItem[_ReplaceNextPointX][_ReplaceNextPointY].CubeLabel.Text ) ];
 
-		dfTweenColor32 TweenFalsh = GameItem[_ReplaceNextPointX][_ReplaceNextPointY].CubeTween_Flash;
-		TweenFalsh.EndValue = (Color32)ColorList[ int.Parse( GameItem[_ReplaceNextPointX][_ReplaceNextPointY].CubeLabel.Text ) ];
+		dfTweenColor32 FlashTween = GameItem[_ReplaceNextPointX][_ReplaceNextPointY].CubeTween_Flash;
+		FlashTween.EndValue = ColorList[ int.Parse( GameItem[_ReplaceNextPointX][_ReplaceNextPointY].CubeLabel.Text ) ];
 		
-		if(REPLACE_BOOL == 1){
+		if(ReplaceType == 1){
 			GameItem[_ReplaceNextPointX][_ReplaceNextPointY].CubeLabel.TweenProperty<Vector3>("RelativePosition")
 			.SetAutoCleanup(true)
 			.SetStartValue(GameItem[_ReplaceNextPointX][_ReplaceNextPointY].CubeLabel.RelativePosition)
 			.SetEndValue(new Vector3(10 + (_ReplaceNextPointX*115),10 + (_ReplaceNextPointY*115),0))
 			.SetDuration(.08f)
 				.OnCompleted((sender)=>{
-					TweenFalsh.Play();
+					FlashTween.Play();
 				})
 			.Play();
-		}else if(REPLACE_BOOL == 2){
+		}else if(ReplaceType == 2){
 			GameItem[_ReplaceNextPointX][_ReplaceNextPointY].CubeLabel.TweenProperty<Vector3>("RelativePosition")
 			.SetAutoCleanup(true)
 			.SetStartValue(GameItem[_ReplaceNextPointX][_ReplaceNextPointY].CubeLabel.RelativePosition)
