@@ -37,29 +37,27 @@ public class WIFIAPI : MonoBehaviour
 	/// back one place. Empty input or 0 clears the box and sets MyAdress to 0.
 	/// </summary>
 	public void OnChange(){
-		int aaaa;
+		int NewAdress;
 		bool TryError = false;
 		try{
-			aaaa = (ConnectIP.Text!=string.Empty)? byte.Parse(ConnectIP.Text):0;
+			NewAdress = (ConnectIP.Text!=string.Empty)? byte.Parse(ConnectIP.Text):0;
 		}catch{
 			TryError = true;
-			aaaa = MyAdress;
+			NewAdress = MyAdress;
 		}
 
-		if (aaaa == 0) {
+		if (NewAdress == 0) {
 			ConnectIP.Text = string.Empty;
 		} else {
 			int CursorIndex = ConnectIP.CursorIndex;
-				{			
-					if (TryError) {
-							Debug.Log ("_error _input:" + aaaa);
-							ConnectIP.Text = aaaa.ToString ();
-							ConnectIP.CursorIndex = CursorIndex - 1;
-					}
-				}
+			if (TryError) {
+				Debug.Log ("_error _input:" + NewAdress);
+				ConnectIP.Text = NewAdress.ToString ();
+				ConnectIP.CursorIndex = CursorIndex - 1;
+			}
 		}
 		
-		MyAdress = aaaa;
+		MyAdress = NewAdress;
 		
 	}
 	public void CreateRoom(){
