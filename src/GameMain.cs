@@ -243,7 +243,7 @@ public class GameMain:MonoBehaviour {
 				// Substring(0,7) needs at least seven characters, so a shorter message throws
 				// here.
 				if(_ReceiveMessage.Substring(0,7) == "Country"){
-					EnemyCountry = _ReceiveMessage.Split(":"[0])[1];
+					EnemyCountry = _ReceiveMessage.Split(':')[1];
 				}
 			}else{
 				int[][] ReceiveNumber = GameNumberDecode(_ReceiveMessage);

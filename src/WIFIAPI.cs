@@ -28,9 +28,8 @@ public class WIFIAPI : MonoBehaviour
 	{
 		MyIP = server.ipAddress;		
 		MessagePanel.IsVisible = true;
-		// Shows only the last octet as the server number, so a.b.c.23 shows 23. "."[0] is the char
-		// '.'.
-		MessageLabel.Text = MyIP.Split("."[0])[3];
+		// Shows only the last octet as the server number, so a.b.c.23 shows 23.
+		MessageLabel.Text = MyIP.Split('.')[3];
 	}
 	/// <summary>
 	/// Non-numeric input or a number above 255 restores the last accepted number and steps the cursor
@@ -70,7 +69,7 @@ public class WIFIAPI : MonoBehaviour
 	public void JoinRoom(){
 		if (MyAdress > 0) {
 						MyIP = Network.player.ipAddress;
-						string[] _ip = MyIP.Split ("."[0]);
+						string[] _ip = MyIP.Split ('.');
 						// Assumes both devices share the first three octets: own address a.b.c.7
 						// with 23 typed gives a.b.c.23.
 						string _join_ip = _ip [0] + "." + _ip [1] + "." + _ip [2] + "." + MyAdress.ToString ();
