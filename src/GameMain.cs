@@ -61,8 +61,8 @@ public class GameMain:MonoBehaviour {
 		Application.targetFrameRate = 60;
 
 		Country = string.Empty;
-		AndroidJavaObject locle1 = new AndroidJavaClass ("java/util/Locale").CallStatic<AndroidJavaObject>("getDefault");
-		Country = locle1.Call<string>("getCountry");
+		AndroidJavaObject locale = new AndroidJavaClass ("java/util/Locale").CallStatic<AndroidJavaObject>("getDefault");
+		Country = locale.Call<string>("getCountry");
 		Debug.Log("Country:" + Country);
 
 		if (Country == string.Empty) {

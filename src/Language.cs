@@ -25,8 +25,8 @@ public class Language : MonoBehaviour
 		if(LangCountry == null){
 			// Android-only Java call that returns the country code, not the language.
 			AndroidJavaClass androidJavaClass = new AndroidJavaClass( "java/util/Locale" );
-			AndroidJavaObject obj2 = androidJavaClass.CallStatic<AndroidJavaObject>( "getDefault" );
-			LangCountry = obj2.Call<string>("getCountry");
+			AndroidJavaObject locale = androidJavaClass.CallStatic<AndroidJavaObject>( "getDefault" );
+			LangCountry = locale.Call<string>("getCountry");
 		}
 		
 		// Matched by country: HK shares the traditional Chinese table, and any unlisted code gets
