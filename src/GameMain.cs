@@ -222,7 +222,7 @@ public class GameMain:MonoBehaviour {
 		// AttackNumberList); if no empty cell exists the attack ends the game for this side and
 		// tells the opponent "win".
 		case "atk":
-			bool Placed = RandCube(1,AttackNumberList[UnityEngine.Random.Range(0,10)],"Atk");
+			bool Placed = RandCube(1,AttackNumberList[UnityEngine.Random.Range(0,AttackNumberList.Length)],"Atk");
 			if(Placed == false){
 				GameStartStatus = false;
 				GameOver_My.gameObject.SetActive(true);
@@ -683,7 +683,7 @@ public class GameMain:MonoBehaviour {
 		int Y = 5;
 
 		int FieldIndex = 0;
-		NpcScoreLabel.Text = "[sprite \"" + EnemyCountry + "\"] Player : " + Fields[FieldIndex].ToString();
+		NpcScoreLabel.Text = "[sprite \"" + EnemyCountry + "\"] Player : " + Fields[FieldIndex];
 		FieldIndex +=1;
 		for(int i = 0 ; i < X ; i++){
 			for(int j = 0 ; j < Y ; j++){

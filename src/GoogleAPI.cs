@@ -108,7 +108,7 @@ public class GoogleAPI : MonoBehaviour , RealTimeMultiplayerListener
 	/// </summary>
 	private byte[] GetBytes(string str)
 	{
-		return System.Text.Encoding.ASCII.GetBytes(str.ToCharArray());
+		return System.Text.Encoding.ASCII.GetBytes(str);
 	}
 	
 	private string GetString(byte[] bytes)
